@@ -114,7 +114,7 @@ public class AIFleet : Fleet
 		playerColor = GameManager.instance.colorList[Random.Range(0, GameManager.instance.colorList.Count)];
 		name = GameManager.instance.names[Random.Range(0, GameManager.instance.names.Count)];
 
-		fh.transform.GetChild(0).GetComponent<TextMesh>().text = name;
+		namePlate.text = name;
 
 		tempCounter = Values.instance.InitialShipCountInAFleet;
 		counter = 0;

@@ -485,9 +485,7 @@ public class Fleet : MonoBehaviour {
 
 
 
-        // This throws if nothing has subscribed to OnFleetDied, unlike SendKillEvent, which checks
-        // for null first.
-        OnFleetDied(this.pivot);
+        if (OnFleetDied != null) OnFleetDied(this.pivot);
 
         this.RandomRespawn();
 

@@ -16,6 +16,8 @@ public class NotificationHandler : MonoBehaviour
         // OneSignal
         OneSignal.StartInit("YOUR_ONESIGNAL_APP_ID","YOUR_GOOGLE_PROJECT_NUMBER")
             .InFocusDisplaying(OneSignal.OSInFocusDisplayOption.None)
+            .HandleNotificationReceived(HandleNotificationReceived)
+            .HandleNotificationOpened(HandleNotificationOpened)
             .EndInit();
     }
 

@@ -1,0 +1,1 @@
+public enum NotifierType { Message, Warning, Danger }
