@@ -3,21 +3,16 @@
 //   wait S | tap NAME | type NAME TEXT | stick left|right DX DY | release left|right
 //   key escape | pause | notify TEXT | open | screen
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
 Host.RegisterScenes(SceneBuilder.Build);
 SceneManager.LoadScene(0);
 Host.Frame();
 
-var touches = new List<Touch>();
-var pointers = new Dictionary<int, PointerEventData>();
-var origins = new Dictionary<int, Vector2>();
 string line;
 
 while (!Host.quitting && (line = Console.ReadLine()) != null)
@@ -31,8 +26,8 @@ while (!Host.quitting && (line = Console.ReadLine()) != null)
         case "wait": Host.Run(Number(words[1])); break;
         case "tap": Tap(words[1]); break;
         case "type": SceneBuilder.inputs[words[1]].text = rest; break;
-        case "stick": Stick(words[1] == "left", Number(words[2]), Number(words[3])); break;
-        case "release": Release(words[1] == "left"); break;
+        case "stick": TouchScreen.Stick(words[1] == "left", Number(words[2]), Number(words[3])); break;
+        case "release": TouchScreen.Release(words[1] == "left"); break;
         case "key": Host.PressKey(KeyCode.Escape); Host.Frame(); break;
         case "pause": Host.Pause(true); Host.Pause(false); break;
         case "notify": OneSignal.Deliver(string.Join(' ', words.Skip(1))); break;
@@ -58,43 +53,6 @@ static void Tap(string name)
     if (!SceneBuilder.buttons.TryGetValue(name, out var button)) Console.WriteLine("no button " + name);
     else if (!Shown(button.transform)) Console.WriteLine(name + " is not shown");
     else button.onClick.Invoke();
-}
-
-void Stick(bool left, float dx, float dy)
-{
-    AnalogController stick = left ? SceneBuilder.leftStick : SceneBuilder.rightStick;
-    int finger = left ? 0 : 1;
-    if (!origins.ContainsKey(finger))
-    {
-        // The touch begins on the stick and enters it; the stick's own handler starts the drag.
-        origins[finger] = left ? new Vector2(200, 200) : new Vector2(1600, 300);
-        touches.Add(new Touch { fingerId = finger, position = origins[finger], phase = TouchPhase.Began });
-        Host.SetTouches(touches.ToArray());
-        pointers[finger] = new PointerEventData { pointerEnter = stick.gameObject };
-        pointers[finger].pointerId = touches.FindIndex(t => t.fingerId == finger);
-        stick.OnPointerEnter(pointers[finger]);
-        Host.Frame();
-    }
-    int index = touches.FindIndex(t => t.fingerId == finger);
-    touches[index] = new Touch { fingerId = finger, position = origins[finger] + new Vector2(dx, dy), phase = TouchPhase.Moved };
-    Host.SetTouches(touches.ToArray());
-    pointers[finger].pointerId = index;
-    stick.OnDrag(pointers[finger]);
-}
-
-void Release(bool left)
-{
-    int finger = left ? 0 : 1;
-    int index = touches.FindIndex(t => t.fingerId == finger);
-    if (index < 0) return;
-    pointers[finger].pointerId = index;
-    (left ? SceneBuilder.leftStick : SceneBuilder.rightStick).OnEndDrag(pointers[finger]);
-    touches[index] = new Touch { fingerId = finger, position = touches[index].position, phase = TouchPhase.Ended };
-    Host.SetTouches(touches.ToArray());
-    Host.Frame();
-    touches.RemoveAt(index);
-    origins.Remove(finger);
-    Host.SetTouches(touches.ToArray());
 }
 
 static void PrintScreen()

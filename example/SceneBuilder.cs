@@ -25,6 +25,7 @@ public static class SceneBuilder
     {
         buttons.Clear();
         inputs.Clear();
+        TouchScreen.Clear();
         Transform scene = Make("Scene", null).transform;
 
         GameObject managers = Make("GameManager", scene);

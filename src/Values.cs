@@ -10,7 +10,7 @@ public class Values : MonoBehaviour
 
     //Fleets
     public int InitialShipCountInAFleet = 10;
-    public float CoolDown = 0.5f;
+    public float CoolDown = 1f;
     public int ShipScoreValue = 1;
     public float FleetSpeed = 0.1f;
     public float GhostModeTime = 3f;
@@ -19,7 +19,7 @@ public class Values : MonoBehaviour
     public float AreaSize = 60f;
     public float OutOfMapTolerance = 10f;
     public float OutOfMapTimer = 5f;
-    public float SpawningZoneRadius = 12f;
+    public float SpawningZoneRadius = 20f;
 
     //Formation
     public float FormationRebuildRate = 1f;
@@ -35,7 +35,7 @@ public class Values : MonoBehaviour
     public float AIAddShipTimer = 3f;
     public float PlayerKillerChaseTimer = 5f;
     public float PlayerKillerFleeTimer = 3f;
-    public float PerceptionRadius = 25f;
+    public float PerceptionRadius = 15f;
 
     //Bullets
     public float BulletLifeTime = 1f;

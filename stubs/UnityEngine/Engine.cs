@@ -199,7 +199,11 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit.</summary>
         public static bool quitting { get; internal set; }
 
-        public static void RegisterScenes(params Action[] builders) => scenes = builders.ToList();
+        public static void RegisterScenes(params Action[] builders)
+        {
+            scenes = builders.ToList();
+            quitting = false;
+        }
 
         public static void SetTouches(params Touch[] touches) => Input.touches = touches;
 

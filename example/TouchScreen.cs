@@ -1,0 +1,68 @@
+// The host's touch screen: fingers on the two sticks, sent through their handlers as Unity's
+// EventSystem does.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public static class TouchScreen
+{
+    static readonly List<Touch> touches = new List<Touch>();
+    static readonly Dictionary<int, PointerEventData> pointers = new Dictionary<int, PointerEventData>();
+    static readonly Dictionary<int, Vector2> origins = new Dictionary<int, Vector2>();
+
+    /// <summary>
+    /// A finger touches the stick (left steers, right shoots) and drags it by dx, dy pixels; a finger
+    /// already on it moves there.
+    /// </summary>
+    public static void Stick(bool left, float dx, float dy)
+    {
+        AnalogController stick = left ? SceneBuilder.leftStick : SceneBuilder.rightStick;
+        int finger = left ? 0 : 1;
+        if (!origins.ContainsKey(finger))
+        {
+            // The touch begins on the stick and enters it; the stick's own handler starts the drag.
+            origins[finger] = left ? new Vector2(200, 200) : new Vector2(1600, 300);
+            Set(finger, origins[finger], TouchPhase.Began);
+            pointers[finger] = new PointerEventData { pointerId = touches.FindIndex(t => t.fingerId == finger), pointerEnter = stick.gameObject };
+            stick.OnPointerEnter(pointers[finger]);
+            Host.Frame();
+        }
+        pointers[finger].pointerId = Set(finger, origins[finger] + new Vector2(dx, dy), TouchPhase.Moved);
+        stick.OnDrag(pointers[finger]);
+    }
+
+    /// <summary>
+    /// The finger on that stick is lifted.
+    /// </summary>
+    public static void Release(bool left)
+    {
+        int finger = left ? 0 : 1;
+        if (!origins.ContainsKey(finger)) return;
+        pointers[finger].pointerId = Set(finger, touches.Find(t => t.fingerId == finger).position, TouchPhase.Ended);
+        (left ? SceneBuilder.leftStick : SceneBuilder.rightStick).OnEndDrag(pointers[finger]);
+        Host.Frame();
+        touches.RemoveAll(t => t.fingerId == finger);
+        origins.Remove(finger);
+        Host.SetTouches(touches.ToArray());
+    }
+
+    static int Set(int finger, Vector2 position, TouchPhase phase)
+    {
+        int index = touches.FindIndex(t => t.fingerId == finger);
+        Touch touch = new Touch { fingerId = finger, position = position, phase = phase };
+        if (index < 0) touches.Add(touch);
+        else touches[index] = touch;
+        Host.SetTouches(touches.ToArray());
+        return touches.FindIndex(t => t.fingerId == finger);
+    }
+
+    /// <summary>
+    /// Lifts every finger without telling the sticks: a new scene starts with none.
+    /// </summary>
+    public static void Clear()
+    {
+        touches.Clear();
+        origins.Clear();
+        Host.SetTouches();
+    }
+}
