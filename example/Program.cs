@@ -25,7 +25,7 @@ while (!Host.quitting && (line = Console.ReadLine()) != null)
     {
         case "wait": Host.Run(Number(words[1])); break;
         case "tap": Tap(words[1]); break;
-        case "type": SceneBuilder.inputs[words[1]].text = rest; break;
+        case "type": Type(words[1], rest); break;
         case "stick": TouchScreen.Stick(words[1] == "left", Number(words[2]), Number(words[3])); break;
         case "release": TouchScreen.Release(words[1] == "left"); break;
         case "key": Host.PressKey(KeyCode.Escape); Host.Frame(); break;
@@ -48,11 +48,17 @@ static bool ShownHere(Transform t) =>
 
 static bool Shown(Transform t) => t == null || (ShownHere(t) && Shown(t.parent));
 
+static void Type(string name, string text)
+{
+    if (SceneBuilder.inputs.TryGetValue(name, out var input)) input.text = text;
+    else Console.WriteLine("no input field " + name);
+}
+
 static void Tap(string name)
 {
     if (!SceneBuilder.buttons.TryGetValue(name, out var button)) Console.WriteLine("no button " + name);
     else if (!Shown(button.transform)) Console.WriteLine(name + " is not shown");
-    else button.onClick.Invoke();
+    else Host.Frame(button.onClick.Invoke);
 }
 
 static void PrintScreen()

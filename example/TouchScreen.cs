@@ -12,7 +12,7 @@ public static class TouchScreen
 
     /// <summary>
     /// A finger touches the stick (left steers, right shoots) and drags it by dx, dy pixels; a finger
-    /// already on it moves there.
+    /// already on it moves there. Each step takes a frame, in which the handlers run.
     /// </summary>
     public static void Stick(bool left, float dx, float dy)
     {
@@ -24,11 +24,10 @@ public static class TouchScreen
             origins[finger] = left ? new Vector2(200, 200) : new Vector2(1600, 300);
             Set(finger, origins[finger], TouchPhase.Began);
             pointers[finger] = new PointerEventData { pointerId = touches.FindIndex(t => t.fingerId == finger), pointerEnter = stick.gameObject };
-            stick.OnPointerEnter(pointers[finger]);
-            Host.Frame();
+            Host.Frame(() => stick.OnPointerEnter(pointers[finger]));
         }
         pointers[finger].pointerId = Set(finger, origins[finger] + new Vector2(dx, dy), TouchPhase.Moved);
-        stick.OnDrag(pointers[finger]);
+        Host.Frame(() => stick.OnDrag(pointers[finger]));
     }
 
     /// <summary>
@@ -39,8 +38,8 @@ public static class TouchScreen
         int finger = left ? 0 : 1;
         if (!origins.ContainsKey(finger)) return;
         pointers[finger].pointerId = Set(finger, touches.Find(t => t.fingerId == finger).position, TouchPhase.Ended);
-        (left ? SceneBuilder.leftStick : SceneBuilder.rightStick).OnEndDrag(pointers[finger]);
-        Host.Frame();
+        AnalogController stick = left ? SceneBuilder.leftStick : SceneBuilder.rightStick;
+        Host.Frame(() => stick.OnEndDrag(pointers[finger]));
         touches.RemoveAll(t => t.fingerId == finger);
         origins.Remove(finger);
         Host.SetTouches(touches.ToArray());

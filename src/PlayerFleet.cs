@@ -58,8 +58,6 @@ public class PlayerFleet : Fleet
         playerColor = gm.colorList[PlayerPrefs.GetInt(GameManager.prefsColor)];
         AutoAddShips = gm.AutoAdd;
         shipsDestroyed = 0;
-        isOnBorder = false;
-        isOutOfMap = false;
         outOfMapCounter = Values.instance.OutOfMapTimer;
 
         RandomRespawn();
@@ -80,7 +78,7 @@ public class PlayerFleet : Fleet
     {
         if (GameManager.instance.isPlayerDead) return;
 
-        // Border and out-of-map are tracked as AIFleet.FixedUpdate does, and told to the UI on a change.
+        // Border and out-of-map are tracked as AIFleet.FixedUpdate does.
         bool lastVal = isOnBorder;
         bool lastValOut = isOutOfMap;
         isOnBorder = fh.isOnBorder();
@@ -101,8 +99,7 @@ public class PlayerFleet : Fleet
         {
             Die();
         }
-        if (lastVal != isOnBorder && OnPlayerOnBorder != null) OnPlayerOnBorder(isOnBorder);
-        if (lastValOut != isOutOfMap && OnPlayerOutOfMap != null) OnPlayerOutOfMap(isOutOfMap);
+        RaiseMapEvents(lastVal, lastValOut);
 
         if (GameManager.instance.AutoShoot)
         {
@@ -115,6 +112,15 @@ public class PlayerFleet : Fleet
         fh.RearrangeShips();
 
         maxShipCount = Mathf.Max(maxShipCount, fh.shipsList.Count);
+    }
+
+    /// <summary>
+    /// Tells the UI when the border or out-of-map state has changed.
+    /// </summary>
+    void RaiseMapEvents(bool lastVal, bool lastValOut)
+    {
+        if (lastVal != isOnBorder && OnPlayerOnBorder != null) OnPlayerOnBorder(isOnBorder);
+        if (lastValOut != isOutOfMap && OnPlayerOutOfMap != null) OnPlayerOutOfMap(isOutOfMap);
     }
 
     protected override void Update()
@@ -152,6 +158,13 @@ public class PlayerFleet : Fleet
 
         gm.isPlayerDead = true;
         base.DieEvents();
+
+        // A dead fleet is neither on the border nor out of the map.
+        bool lastVal = isOnBorder;
+        bool lastValOut = isOutOfMap;
+        isOnBorder = false;
+        isOutOfMap = false;
+        RaiseMapEvents(lastVal, lastValOut);
 
         UIScreenController.instance.ChangeScreen(UIScreenType.MainMenu);
         if (RatePopup.instance.CanShowRate(sessionTime))

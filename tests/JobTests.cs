@@ -48,7 +48,8 @@ public class JobTests
         Assert.Equal("Ace", player.namePlate.text);
         Assert.Equal(10, player.fh.shipsList.Count);
         Assert.All(player.fh.shipsList, ship => Assert.Equal(gm.colorList[3], ship.spriteRenderer.color));
-        Assert.All(gm.afs.fleets, ai => Assert.True(((Vector2)ai.fh.transform.position - spawn).magnitude > zone));
+        // Ghosts respawn in view of the camera, so only the others stay out of the zone.
+        Assert.All(gm.afs.fleets.Where(ai => !ai.types[(int)AIFleet.AIType.Ghost]), ai => Assert.True(((Vector2)ai.fh.transform.position - spawn).magnitude > zone));
         Transform astroids = gm.astroidSpace.transform;
         Assert.True(Enumerable.Range(0, astroids.childCount).Count(i => ((Vector2)astroids.GetChild(i).position - spawn).magnitude <= zone) >= gm.astroidSpace.fillCount);
         Assert.Equal(UIScreenType.Map, UIScreenController.instance.current);
@@ -185,12 +186,17 @@ public class JobTests
         player.killCount = 2;
         player.shipsDestroyed = 7;
         int aiKills = ai.killCount;
+        UINotifier notifier = Play.OnCanvas<UINotifier>();
+        Play.MoveFleet(player, new Vector2(0, Values.instance.AreaSize + 1));
+        Host.Frame();
+        Assert.True(notifier.warningMessage.title.gameObject.activeSelf);
 
         Play.Kill(player, ai);
         Host.Frame();
+        Assert.False(notifier.warningMessage.title.gameObject.activeSelf);
         Assert.True(gm.isPlayerDead);
         Assert.Equal(UIScreenType.MainMenu, UIScreenController.instance.current);
-        Assert.Equal(ai.name + " killed you!", Play.OnCanvas<UINotifier>().normalMessage.description.text);
+        Assert.Equal(ai.name + " killed you!", notifier.normalMessage.description.text);
         Assert.Equal(aiKills + 1, ai.killCount);
         Assert.Equal("120", gm.bestScoreText.text);
         Assert.Equal("7", gm.lastShipsDestroyedText.text);

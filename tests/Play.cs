@@ -53,7 +53,10 @@ static class Play
         return gm.playerFleet;
     }
 
-    public static void Tap(string button) => SceneBuilder.buttons[button].onClick.Invoke();
+    /// <summary>
+    /// Taps the button in the next frame, as the start does.
+    /// </summary>
+    public static void Tap(string button) => Host.Frame(SceneBuilder.buttons[button].onClick.Invoke);
 
     /// <summary>
     /// The first component of that type on the canvas's children.

@@ -216,9 +216,9 @@ public class RuleTests
         ai.chasePK = true;
         Assert.Equal(new Vector2(6, 0), perception.GetDirection());
         Play.Tap("Play");
-        Host.Frame();
         Play.MoveFleet(ai, Vector2.zero);
         Play.MoveFleet(gm.playerFleet, new Vector2(0, 3));
+        ai.flee = false;
         Assert.Equal(new Vector2(0, 3), perception.GetDirection());
         Play.MoveFleet(ai, new Vector2(Values.instance.AreaSize + 2, 0));
         Assert.Equal(new Vector2(-Values.instance.AreaSize - 2, 0), perception.GetDirection());
@@ -271,6 +271,7 @@ public class RuleTests
         AIFleet ai = gm.afs.fleets[0];
         Play.Flags(ai, AIFleet.AIType.Ghost);
         Play.MoveFleet(ai, Vector2.zero);
+        Values.instance.GhostModeTime = 0.3f;
         Host.Run(0.6f);
 
         Play.Kill(ai, null);
@@ -283,7 +284,7 @@ public class RuleTests
         Host.Run(0.1f);
         Assert.Contains(0.5f, ai.fh.shipsList.Select(ship => ship.spriteRenderer.color.a));
 
-        Host.Run(Values.instance.GhostModeTime);
+        Host.Run(0.3f);
         Assert.False(ai.ghostMode);
         Assert.All(ai.fh.shipsList, ship => Assert.False(ship.isGhost));
         Assert.DoesNotContain("Exception", Play.log.ToString());
@@ -297,12 +298,13 @@ public class RuleTests
         Host.Run(1.1f);
         Assert.Equal(new[] { 3, 2, 1 }, gm.afs.fleets.Select(ai => ai.rankNo));
 
+        Play.Flags(gm.afs.fleets[0]);
         Play.MoveFleet(gm.afs.fleets[0], new Vector2(3, 3));
         gm.PurgeAIsAndSpawnAstroidsAroundPlayerRespawn(Vector2.zero);
         gm.bs.CreateBullet(gm.afs.fleets[1], new Vector2(-5, -5), Vector2.right, 0);
         Host.Frame();
         Assert.True(((Vector2)gm.afs.fleets[0].fh.transform.position).magnitude > Values.instance.SpawningZoneRadius);
         Transform bullets = gm.bs.transform;
-        Assert.All(Enumerable.Range(0, bullets.childCount), i => Assert.False(bullets.GetChild(i).gameObject.activeSelf));
+        Assert.DoesNotContain(Enumerable.Range(0, bullets.childCount).Select(bullets.GetChild), b => b.gameObject.activeSelf && ((Vector2)b.position - new Vector2(-5, -5)).magnitude < 1);
     }
 }

@@ -23,15 +23,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            if (original is Component component)
-            {
-                var copy = Host.Clone(component.gameObject, parent);
-                return (T)(Object)copy.components[component.gameObject.components.IndexOf(component)];
-            }
-            return (T)(Object)Host.Clone((GameObject)(Object)original, parent);
-        }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)(Object)Host.Clone((GameObject)(Object)original, parent);
 
         internal Object Copy()
         {
@@ -102,7 +94,7 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get => parentTransform; set => SetParent(value); }
+        public Transform parent => parentTransform;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
@@ -216,7 +208,11 @@ namespace UnityEngine
             for (int i = (int)Math.Round(seconds / Time.fixedDeltaTime); i > 0 && !quitting; i--) Frame();
         }
 
-        public static void Frame()
+        /// <summary>
+        /// Runs one frame. The host's input (taps, the sticks' handlers) runs at the start of the
+        /// Update phase, where Unity's EventSystem sends it.
+        /// </summary>
+        public static void Frame(Action input = null)
         {
             frame++;
             Time.time = frame * Time.fixedDeltaTime;
@@ -224,6 +220,7 @@ namespace UnityEngine
             nextKey = KeyCode.None;
             StartPending();
             Broadcast("FixedUpdate", true);
+            input?.Invoke();
             StartPending();
             Broadcast("Update", true);
             foreach (var c in coroutines.ToArray())
