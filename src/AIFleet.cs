@@ -22,10 +22,6 @@ public class AIFleet : Fleet
 	public float directionLerpTimer;
 	public float steeringForce;
 
-	bool isOnBorder;
-	bool isOutOfMap;
-	float outOfMapCounter;
-
 	public float shootIdleTimer;
 	public float fleeTimerForPK;
 	public float chaseTimerForPK;
@@ -176,29 +172,7 @@ public class AIFleet : Fleet
 		// Player killers keep simulating even while asleep.
 		if (!isSleeping || types[(int)AIType.PlayerKiller])
 		{
-			bool lastVal = isOnBorder;
-			bool lastValOut = isOutOfMap;
-			isOnBorder = fh.isOnBorder();
-			// Out-of-map state is only re-read when the fleet leaves the border. Reaching the
-			// border clears it and refills the countdown, so Die only fires after OutOfMapTimer
-			// seconds spent continuously out.
-			if (!isOnBorder && lastVal)
-			{
-				isOutOfMap = fh.isOutOfMap();
-			}
-			else if (!lastVal && isOnBorder)
-			{
-				isOutOfMap = false;
-				outOfMapCounter = Values.instance.OutOfMapTimer;
-			}
-			if (isOutOfMap)
-			{
-				outOfMapCounter -= Time.deltaTime;
-			}
-			if (outOfMapCounter < 0)
-			{
-				Die();
-			}
+			TrackMapState();
 
 			base.FixedUpdate();
 

@@ -54,6 +54,9 @@ public class Fleet : MonoBehaviour {
 
     protected Ship sremove;
     private bool deathFromOutOfMap = false;
+    protected bool isOnBorder;
+    protected bool isOutOfMap;
+    protected float outOfMapCounter;
     private bool isAlpha;
     private Color c;
 
@@ -444,6 +447,34 @@ public class Fleet : MonoBehaviour {
     public void Die()
     {
         this.goingToDie = true;
+    }
+
+    /// <summary>
+    /// Out-of-map state is only re-read when the fleet leaves the border. Reaching the border
+    /// clears it and refills the countdown, so Die only fires after OutOfMapTimer seconds spent
+    /// continuously out.
+    /// </summary>
+    protected void TrackMapState()
+    {
+        bool lastVal = isOnBorder;
+        isOnBorder = fh.isOnBorder();
+        if (!isOnBorder && lastVal)
+        {
+            isOutOfMap = fh.isOutOfMap();
+        }
+        else if (!lastVal && isOnBorder)
+        {
+            isOutOfMap = false;
+            outOfMapCounter = Values.instance.OutOfMapTimer;
+        }
+        if (isOutOfMap)
+        {
+            outOfMapCounter -= Time.deltaTime;
+        }
+        if (outOfMapCounter < 0)
+        {
+            Die();
+        }
     }
 
     /// <summary>

@@ -14,10 +14,6 @@ public class PlayerFleet : Fleet
     public int shipsDestroyed;
     public int maxShipCount;
 
-    bool isOnBorder;
-    bool isOutOfMap;
-    float outOfMapCounter;
-
     void OnEnable()
     {
         AnalogController.OnAnalogstickValueChange += AnalogController_OnAnalogstickValueChange;
@@ -78,27 +74,9 @@ public class PlayerFleet : Fleet
     {
         if (GameManager.instance.isPlayerDead) return;
 
-        // Border and out-of-map are tracked as AIFleet.FixedUpdate does.
         bool lastVal = isOnBorder;
         bool lastValOut = isOutOfMap;
-        isOnBorder = fh.isOnBorder();
-        if (!isOnBorder && lastVal)
-        {
-            isOutOfMap = fh.isOutOfMap();
-        }
-        else if (!lastVal && isOnBorder)
-        {
-            isOutOfMap = false;
-            outOfMapCounter = Values.instance.OutOfMapTimer;
-        }
-        if (isOutOfMap)
-        {
-            outOfMapCounter -= Time.deltaTime;
-        }
-        if (outOfMapCounter < 0)
-        {
-            Die();
-        }
+        TrackMapState();
         RaiseMapEvents(lastVal, lastValOut);
 
         if (GameManager.instance.AutoShoot)
