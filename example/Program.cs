@@ -20,12 +20,11 @@ while (!Host.quitting && (line = Console.ReadLine()) != null)
     string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
     if (words.Length == 0) continue;
     Console.WriteLine("> " + line);
-    string rest = string.Join(' ', words.Skip(2));
     switch (words[0])
     {
         case "wait": Host.Run(Number(words[1])); break;
         case "tap": Tap(words[1]); break;
-        case "type": Type(words[1], rest); break;
+        case "type": Type(words[1], string.Join(' ', words.Skip(2))); break;
         case "stick": TouchScreen.Stick(words[1] == "left", Number(words[2]), Number(words[3])); break;
         case "release": TouchScreen.Release(words[1] == "left"); break;
         case "key": Host.PressKey(KeyCode.Escape); Host.Frame(); break;

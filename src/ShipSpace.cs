@@ -42,7 +42,7 @@ public class ShipSpace : MonoBehaviour
         ship.formationHandler.RemoveShip(ship);
         fleet.lastHitter = killer;
 
-        if (killer != null && killer == GameManager.instance.playerFleet)
+        if (killer == GameManager.instance.playerFleet)
         {
             GameManager.instance.playerFleet.shipsDestroyed++;
         }
