@@ -38,10 +38,11 @@ while (!Host.quitting && (line = Console.ReadLine()) != null)
 
 static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
-// A person sees an object only when it and its parents are active, on the shown screen, and, inside
-// the rate popup, while the popup is shown.
+// A person sees an object only when it and its parents are active, on the shown screen, not faded
+// out, and, inside the rate popup, while the popup is shown.
 static bool ShownHere(Transform t) =>
     t.gameObject.activeSelf
+    && (t.GetComponent<CanvasGroup>() is not CanvasGroup group || group.alpha > 0)
     && (t.GetComponent<UIScreen>() is not UIScreen screen || screen.isSelected)
     && (t.GetComponent<RatePopup>() is not RatePopup popup || popup.popupAnim.state == "Show");
 

@@ -132,6 +132,7 @@ public static class SceneBuilder
         CanvasGroup toastGroup = toast.AddComponent<CanvasGroup>();
         toastGroup.alpha = 0;
         toast.AddComponent<ExitToast>().toast = toastGroup;
+        Text("ExitToastText", toast.transform).text = "Press back again to exit";
 
         GameObject test = Make("Test", canvas);
         test.AddComponent<Test>().test = test.AddComponent<Image>();

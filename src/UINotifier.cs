@@ -122,13 +122,15 @@ public class UINotifier : MonoBehaviour
 
     IEnumerator ShowMessageCoroutine()
     {
-        // Each message shows for one timer period and is hidden before the next is dequeued.
+        // Each message stays at the head of the queue while it shows for one timer period, and
+        // is hidden and dequeued before the next is shown.
         while (messages.Count > 0)
         {
-            ShowMessage(normalMessage, messages.Dequeue());
+            ShowMessage(normalMessage, messages.Peek());
             yield return wfs;
             
             HideMessage(normalMessage);
+            messages.Dequeue();
         }
     }
 

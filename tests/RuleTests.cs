@@ -102,19 +102,20 @@ public class RuleTests
     }
 
     [Fact]
-    public void KillMessagesShowTheRankBonus()
+    public void KillMessagesShowTheRankBonusEachForTheMessageTimerInTurn()
     {
         PlayerFleet player = Play.Run();
         UIMessage message = Play.OnCanvas<UINotifier>().normalMessage;
-        var kills = new[] { ("Bob", 50, 1, "You killed Bob! +10x5"), ("Cy", 20, 3, "You killed Cy! +10x2"), ("Di", 7, 9, "You killed Di! +7") };
-        foreach ((string victim, int score, int rank, string shown) in kills)
-        {
-            player.SendKillEvent("Ace", victim, score, 1, rank, true);
-            Assert.Equal(shown, message.title.text + " " + message.description.text);
-        }
+        float timer = Values.instance.MessageTimer;
+        var shown = new List<string>();
+        player.SendKillEvent("Ace", "Bob", 50, 1, 1, true);
+        Host.Run(timer / 4);
+        player.SendKillEvent("Ace", "Cy", 20, 1, 3, true);
+        player.SendKillEvent("Ace", "Di", 7, 1, 9, true);
         player.SendKillEvent(null, "Ace", 0, 0, 2, false);
-        Assert.Equal("You are annihilated!", message.description.text);
-        Host.Run(Values.instance.MessageTimer + 0.1f);
+        for (int i = 0; i < 9; i++, Host.Run(timer / 2)) shown.Add(message.title.text + " " + message.description.text);
+        var expected = new[] { "You killed Bob! +10x5", "You killed Cy! +10x2", "You killed Di! +7", " You are annihilated!" };
+        Assert.Equal(expected.SelectMany(m => new[] { m, m }).Append(" "), shown);
         Assert.False(message.title.gameObject.activeSelf);
     }
 
