@@ -125,11 +125,8 @@ public class JobTests
     [Fact]
     public void AFleetEmptiedByThePlayerDiesPaysItsKillerAndRespawns()
     {
-        GameManager gm = Play.Start(ais: 1);
-        Play.Tap("Play");
-        Host.Frame();
-        PlayerFleet player = gm.playerFleet;
-        AIFleet ai = gm.afs.fleets[0];
+        PlayerFleet player = Play.Run(ais: 1);
+        AIFleet ai = GameManager.instance.afs.fleets[0];
         Play.Flags(ai);
         Play.MoveFleet(ai, (Vector2)player.fh.transform.position + new Vector2(0, 5));
         Host.Run(0.6f);

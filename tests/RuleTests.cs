@@ -162,10 +162,8 @@ public class RuleTests
     [Fact]
     public void BulletsRemoveEnemyShipsPassThroughGhostsAndBreakAsteroids()
     {
-        GameManager gm = Play.Start(ais: 1);
-        Play.Tap("Play");
-        Host.Frame();
-        PlayerFleet player = gm.playerFleet;
+        PlayerFleet player = Play.Run(ais: 1);
+        GameManager gm = GameManager.instance;
         AIFleet ai = gm.afs.fleets[0];
         Play.MoveAstroids(i => new Vector2(1000, 1000));
         Ship target = ai.fh.shipsList[0];
@@ -228,13 +226,11 @@ public class RuleTests
     [Fact]
     public void PlayerKillersChaseThenFleeThePlayer()
     {
-        GameManager gm = Play.Start(ais: 1);
-        Play.Tap("Play");
-        Host.Frame();
-        AIFleet ai = gm.afs.fleets[0];
+        PlayerFleet player = Play.Run(ais: 1);
+        AIFleet ai = GameManager.instance.afs.fleets[0];
         Play.Flags(ai, AIFleet.AIType.PlayerKiller);
-        gm.playerFleet.ChangeDirection(Vector2.zero);
-        Play.MoveFleet(ai, (Vector2)gm.playerFleet.fh.transform.position + new Vector2(8, 0));
+        player.ChangeDirection(Vector2.zero);
+        Play.MoveFleet(ai, (Vector2)player.fh.transform.position + new Vector2(8, 0));
 
         Host.Frame();
         Assert.True(ai.chasePK && !ai.flee);
