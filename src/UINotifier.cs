@@ -81,8 +81,8 @@ public class UINotifier : MonoBehaviour
 
     private void PlayerFleet_OnPlayerOutOfMap(bool outOfMap)
     {
-        // Each out-of-map event starts a new countdown, and earlier ones keep running alongside
-        // it.
+        // Returning ends the running countdown, so each out-of-map event starts the only one.
+        StopCoroutine("ShowDangerCoroutine");
         if (outOfMap)
             StartCoroutine("ShowDangerCoroutine", new NotifierMessage(NotifierType.Danger, "Danger! Return The Field!", string.Empty));
         else

@@ -163,7 +163,14 @@ public class JobTests
         Assert.False(notifier.warningMessage.title.gameObject.activeSelf);
         Assert.Equal("Danger! Return The Field!", notifier.dangerMessage.title.text);
 
+        // Back on the border, then out again before the first countdown ends: only the new one runs.
+        Play.MoveFleet(player, new Vector2(Values.instance.AreaSize + 1, 0));
+        Host.Frame();
+        Assert.False(notifier.dangerMessage.title.gameObject.activeSelf);
+        while (!notifier.dangerMessage.title.gameObject.activeSelf) Host.Frame();
+
         Host.Run(Values.instance.OutOfMapTimer - 0.5f);
+        Assert.Equal("Danger! Return The Field!", notifier.dangerMessage.title.text);
         Assert.Equal("0.5 sec", notifier.dangerMessage.description.text);
         Assert.False(GameManager.instance.isPlayerDead);
         Host.Run(0.6f);
