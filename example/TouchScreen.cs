@@ -1,5 +1,5 @@
 // The host's touch screen: fingers on the two sticks, sent through their handlers as Unity's
-// EventSystem does.
+// EventSystem does, each with its finger id as its pointer id.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -23,10 +23,10 @@ public static class TouchScreen
             // The touch begins on the stick and enters it; the stick's own handler starts the drag.
             origins[finger] = left ? new Vector2(200, 200) : new Vector2(1600, 300);
             Set(finger, origins[finger], TouchPhase.Began);
-            pointers[finger] = new PointerEventData { pointerId = touches.FindIndex(t => t.fingerId == finger), pointerEnter = stick.gameObject };
+            pointers[finger] = new PointerEventData { pointerId = finger, pointerEnter = stick.gameObject };
             Host.Frame(() => stick.OnPointerEnter(pointers[finger]));
         }
-        pointers[finger].pointerId = Set(finger, origins[finger] + new Vector2(dx, dy), TouchPhase.Moved);
+        Set(finger, origins[finger] + new Vector2(dx, dy), TouchPhase.Moved);
         Host.Frame(() => stick.OnDrag(pointers[finger]));
     }
 
@@ -37,7 +37,7 @@ public static class TouchScreen
     {
         int finger = left ? 0 : 1;
         if (!origins.ContainsKey(finger)) return;
-        pointers[finger].pointerId = Set(finger, touches.Find(t => t.fingerId == finger).position, TouchPhase.Ended);
+        Set(finger, touches.Find(t => t.fingerId == finger).position, TouchPhase.Ended);
         AnalogController stick = left ? SceneBuilder.leftStick : SceneBuilder.rightStick;
         Host.Frame(() => stick.OnEndDrag(pointers[finger]));
         touches.RemoveAll(t => t.fingerId == finger);
@@ -45,14 +45,13 @@ public static class TouchScreen
         Host.SetTouches(touches.ToArray());
     }
 
-    static int Set(int finger, Vector2 position, TouchPhase phase)
+    static void Set(int finger, Vector2 position, TouchPhase phase)
     {
         int index = touches.FindIndex(t => t.fingerId == finger);
         Touch touch = new Touch { fingerId = finger, position = position, phase = phase };
         if (index < 0) touches.Add(touch);
         else touches[index] = touch;
         Host.SetTouches(touches.ToArray());
-        return touches.FindIndex(t => t.fingerId == finger);
     }
 
     /// <summary>

@@ -141,7 +141,7 @@ public class AnalogController : MonoBehaviour, IBeginDragHandler, IDragHandler, 
         {
             // While active, a drag from any other finger is refused so a second touch cannot take
             // over the stick.
-            if (Input.GetTouch(eventData.pointerId).fingerId != fingerId)
+            if (eventData.pointerId != fingerId)
             {
                 eventData.pointerDrag = null;
                 return;
@@ -153,12 +153,13 @@ public class AnalogController : MonoBehaviour, IBeginDragHandler, IDragHandler, 
         prevStatus = analogData.isActive;
         analogData.isActive = true; // Activate Analogstick
 
-        // The finger id is kept because pointer indices into Input.touches can shift between
-        // frames while the finger id stays fixed.
-        fingerId = Input.GetTouch(eventData.pointerId).fingerId;
+        // A touch's pointer id is its finger id, which stays fixed while its index into
+        // Input.touches can shift between frames.
+        fingerId = eventData.pointerId;
         GameManager.instance.leftPadFingerId = fingerId;
 
-        currPointerId = eventData.pointerId; // Set Pointer id.
+        for (int i = 0; i < Input.touchCount; i++)
+            if (Input.GetTouch(i).fingerId == fingerId) currPointerId = i; // Set Pointer id.
         // Origin of the drag, scaled the same way as later touch positions so offsets share one
         // space.
         firstTouchPos = Input.GetTouch(currPointerId).position * Values.instance.Scale;

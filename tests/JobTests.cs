@@ -60,6 +60,7 @@ public class JobTests
     public void TheLeftStickSteersAndAReleasedStickKeepsTheHeading()
     {
         PlayerFleet player = Play.Run();
+        TouchScreen.Stick(false, 30, 0);
         TouchScreen.Stick(true, 60, 0);
         Vector2 handler = player.fh.transform.position;
         Vector2 ship = player.fh.shipsList[0].transform.position;
