@@ -11,11 +11,7 @@ public class Fleet : MonoBehaviour {
     public delegate void FleetDied(Pivot fleet);
     public static event FleetDied OnFleetDied;
 
-    /// <summary>
-    /// The parameter victimRanki carries the victim's rank; it is passed through unchanged as
-    /// victimRank.
-    /// </summary>
-    public delegate void PlayerKillFleetAction(string killerName, string victimName, int acquiredScore, int killerRank, int victimRanki, bool isPlayerTheKiller);
+    public delegate void PlayerKillFleetAction(string killerName, string victimName, int acquiredScore, int killerRank, int victimRank, bool isPlayerTheKiller);
     public static event PlayerKillFleetAction OnPlayerKillFleet;
 
     public GameObject bulletIndicator;
