@@ -147,11 +147,11 @@ public class RatePopup : MonoBehaviour
     /// The None path checks the rate thresholds and the Remind path checks the laterRate
     /// thresholds; Showed and Ignore always return false.
     /// </summary>
-    public bool CanShowRate(float gameLenght)
+    public bool CanShowRate(float gameLength)
     {
-        if (RateStatus == RatePopupStatus.None && gameLenght > Values.instance.rate.MinGameTime && Utils.instance.SessionCount - RateSessionCount >= Values.instance.rate.AfterSession)
+        if (RateStatus == RatePopupStatus.None && gameLength > Values.instance.rate.MinGameTime && Utils.instance.SessionCount - RateSessionCount >= Values.instance.rate.AfterSession)
             return true;
-        else if(RateStatus == RatePopupStatus.Remind&& gameLenght > Values.instance.laterRate.MinGameTime && Utils.instance.SessionCount - RateSessionCount >= Values.instance.laterRate.AfterSession)
+        else if(RateStatus == RatePopupStatus.Remind&& gameLength > Values.instance.laterRate.MinGameTime && Utils.instance.SessionCount - RateSessionCount >= Values.instance.laterRate.AfterSession)
         {
             // Both sides use the same M/d/yyyy format, so this compares calendar days as strings.
             if (!RemindDate.Equals(DateTime.Now.ToString("M/d/yyyy")))
