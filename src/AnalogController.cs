@@ -51,7 +51,7 @@ public class AnalogController : MonoBehaviour, IBeginDragHandler, IDragHandler, 
     /// </summary>
     private int MAX_DISTANCE; // Radius distance of Background and Analogstick
     private int restrictValue; // for space between analogstick and background
-    private int currPointerId = -1; // check help of current pointer Id
+    private int touchIndex = -1; // Index of the tracked finger in Input.touches
     private Vector2 firstTouchPos; 
     private float currDistance;
     private Vector3 jsPos;
@@ -129,7 +129,7 @@ public class AnalogController : MonoBehaviour, IBeginDragHandler, IDragHandler, 
             transform.localPosition = Vector3.zero;
         });
         transform.DOScale(Vector3.one, 0.3f);
-        currPointerId = -1; // Currnet pointer deactivated.
+        touchIndex = -1; // No finger is tracked.
         prevStatus = analogData.isActive;
         analogData.isActive = false; // Analogstick is deactivated.
     }
@@ -159,10 +159,10 @@ public class AnalogController : MonoBehaviour, IBeginDragHandler, IDragHandler, 
         GameManager.instance.leftPadFingerId = fingerId;
 
         for (int i = 0; i < Input.touchCount; i++)
-            if (Input.GetTouch(i).fingerId == fingerId) currPointerId = i; // Set Pointer id.
+            if (Input.GetTouch(i).fingerId == fingerId) touchIndex = i; // Set touch index.
         // Origin of the drag, scaled the same way as later touch positions so offsets share one
         // space.
-        firstTouchPos = Input.GetTouch(currPointerId).position * Values.instance.Scale;
+        firstTouchPos = Input.GetTouch(touchIndex).position * Values.instance.Scale;
     }
 
     // Drag status
@@ -173,14 +173,14 @@ public class AnalogController : MonoBehaviour, IBeginDragHandler, IDragHandler, 
         {
             if (fingerId == Input.GetTouch(i).fingerId)
             {
-                currPointerId = i;
+                touchIndex = i;
                 break;
             }
         }
 
         if (analogData.isActive)
         {
-            jsPos = Input.GetTouch(currPointerId).position * Values.instance.Scale - firstTouchPos;
+            jsPos = Input.GetTouch(touchIndex).position * Values.instance.Scale - firstTouchPos;
             currDistance = Vector3.Distance(jsPos, Vector3.zero); // get distance between origin and current stick.
             // Move Clamp
             if (currDistance <= (MAX_DISTANCE)) // if stick is less than radius
