@@ -5,43 +5,43 @@ using UnityEngine.UI;
 /// Cycles through GameManager.instance.colorList and saves the chosen index under "Player Color".
 /// </summary>
 public class ColorSelection : MonoBehaviour {
-    int colorCount; 
+    int colorIndex; 
     public GameObject pColorImage;
     
     // Use this for initialization
     void Start ()
     {
         // Defaults to index 0 when nothing is saved.
-        colorCount = PlayerPrefs.GetInt("Player Color");
-        pColorImage.GetComponent<Image>().color = GameManager.instance.colorList[colorCount];
+        colorIndex = PlayerPrefs.GetInt("Player Color");
+        pColorImage.GetComponent<Image>().color = GameManager.instance.colorList[colorIndex];
     }
 	
 	public void getNextColor()
     {
         // Wraps from the last colour back to the first; getPrevColor wraps the other way.
-        if (colorCount == GameManager.instance.colorList.Count - 1)
+        if (colorIndex == GameManager.instance.colorList.Count - 1)
         {
-            colorCount = 0;
+            colorIndex = 0;
         }
         else 
         {
-            colorCount++;
+            colorIndex++;
         }
-        PlayerPrefs.SetInt("Player Color", colorCount);
-        pColorImage.GetComponent<Image>().color = GameManager.instance.colorList[colorCount];
+        PlayerPrefs.SetInt("Player Color", colorIndex);
+        pColorImage.GetComponent<Image>().color = GameManager.instance.colorList[colorIndex];
     }
     public void getPrevColor()
     {
-        if (colorCount == 0)
+        if (colorIndex == 0)
         {
-            colorCount = GameManager.instance.colorList.Count - 1;
+            colorIndex = GameManager.instance.colorList.Count - 1;
         }
         else
         {
-            colorCount--;
+            colorIndex--;
         }
-        PlayerPrefs.SetInt("Player Color", colorCount);
-        pColorImage.GetComponent<Image>().color = GameManager.instance.colorList[colorCount];
+        PlayerPrefs.SetInt("Player Color", colorIndex);
+        pColorImage.GetComponent<Image>().color = GameManager.instance.colorList[colorIndex];
     }
 
 }
