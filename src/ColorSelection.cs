@@ -12,7 +12,7 @@ public class ColorSelection : MonoBehaviour {
     void Start ()
     {
         // Defaults to index 0 when nothing is saved.
-        colorIndex = PlayerPrefs.GetInt("Player Color");
+        colorIndex = PlayerPrefs.GetInt(GameManager.prefsColor);
         pColorImage.GetComponent<Image>().color = GameManager.instance.colorList[colorIndex];
     }
 	
@@ -27,7 +27,7 @@ public class ColorSelection : MonoBehaviour {
         {
             colorIndex++;
         }
-        PlayerPrefs.SetInt("Player Color", colorIndex);
+        PlayerPrefs.SetInt(GameManager.prefsColor, colorIndex);
         pColorImage.GetComponent<Image>().color = GameManager.instance.colorList[colorIndex];
     }
     public void getPrevColor()
@@ -40,7 +40,7 @@ public class ColorSelection : MonoBehaviour {
         {
             colorIndex--;
         }
-        PlayerPrefs.SetInt("Player Color", colorIndex);
+        PlayerPrefs.SetInt(GameManager.prefsColor, colorIndex);
         pColorImage.GetComponent<Image>().color = GameManager.instance.colorList[colorIndex];
     }
 

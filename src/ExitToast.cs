@@ -21,10 +21,10 @@ public class ExitToast : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("APP_HardwareBack");
+            GameAnalyticsSDK.GameAnalytics.NewDesignEvent(GameManager.gameanalyticsBackButton);
             if (exitPressed)
             {
-                GameAnalyticsSDK.GameAnalytics.NewDesignEvent("APP_Quit");
+                GameAnalyticsSDK.GameAnalytics.NewDesignEvent(GameManager.gameanalyticsAppQuit);
                 Application.Quit();
             }
             else
