@@ -11,7 +11,7 @@ public class AIFleet : Fleet
 	int count = 0;
 
 	Vector2 targetDirection;
-	Perception p;
+	Perception perception;
 	public float lod0Timer;
 
 	public bool playerKiller = false;
@@ -40,7 +40,7 @@ public class AIFleet : Fleet
 
 	void Awake()
 	{
-		p = transform.GetChild(1).GetComponent<Perception>();
+		perception = transform.GetChild(1).GetComponent<Perception>();
 		namePlate = fh.transform.GetChild(0).GetComponent<TextMeshPro>();
 		scorePlate = fh.transform.GetChild(1).GetComponent<TextMeshPro>();
 		lod0Timer = Time.time;
@@ -288,7 +288,7 @@ public class AIFleet : Fleet
 
 			if (directionTimeStamp < Time.time)
 			{
-				targetDirection = p.GetDirection();
+				targetDirection = perception.GetDirection();
 				// Each lookup waits the base time plus 0 to directionLookUpTimerRandomPart
 				// seconds.
 				directionTimeStamp = Time.time + directionLookUpTimer + Random.Range(0f, directionLookUpTimerRandomPart);
@@ -302,7 +302,7 @@ public class AIFleet : Fleet
 
 	void ShootEvents()
 	{
-		if (p.closestAstroid != null || p.closestEnemy != null)
+		if (perception.closestAstroid != null || perception.closestEnemy != null)
 		{
 			if (types[(int)AIType.AutoShooter])
 			{
@@ -310,12 +310,12 @@ public class AIFleet : Fleet
 				AutoShootTimeStamp = timeStamp;
 				if (!types[(int)AIType.NoFlee])
 				{
-					if (p.closestEnemy != null)
+					if (perception.closestEnemy != null)
 					{
-						if (p.closestEnemy.formationHandler != null)
+						if (perception.closestEnemy.formationHandler != null)
 						{
 							// Flee when the enemy's heading points at this fleet within 30°.
-							if (Vector2.Angle(fh.transform.position - p.closestEnemy.transform.position, p.closestEnemy.formationHandler.moveDirection) < 30f)
+							if (Vector2.Angle(fh.transform.position - perception.closestEnemy.transform.position, perception.closestEnemy.formationHandler.moveDirection) < 30f)
 							{
 								flee = true;
 							}
@@ -327,19 +327,19 @@ public class AIFleet : Fleet
 			{
 				// 800 squared is about 28.3 units. Enemies must be within 30° of the heading and
 				// asteroids within 15°. If neither holds, the idle timer still forces a shot.
-				if ((p.closestEnemy != null && (p.closestEnemy.transform.position - fh.transform.position).sqrMagnitude < 800f && Vector2.Angle(p.closestEnemy.transform.position - fh.transform.position, moveDirection) < 30f) || 
-					(p.closestAstroid != null && (p.closestAstroid.transform.position - fh.transform.position).sqrMagnitude < 800f && Vector2.Angle(p.closestAstroid.transform.position - fh.transform.position, moveDirection) < 15f) ||
+				if ((perception.closestEnemy != null && (perception.closestEnemy.transform.position - fh.transform.position).sqrMagnitude < 800f && Vector2.Angle(perception.closestEnemy.transform.position - fh.transform.position, moveDirection) < 30f) || 
+					(perception.closestAstroid != null && (perception.closestAstroid.transform.position - fh.transform.position).sqrMagnitude < 800f && Vector2.Angle(perception.closestAstroid.transform.position - fh.transform.position, moveDirection) < 15f) ||
 					(shootIdleTimer < Time.time))
 				{
 					Shoot();
 					AutoShootTimeStamp = timeStamp;
 					if (!types[(int)AIType.NoFlee])
 					{
-						if (p.closestEnemy != null)
+						if (perception.closestEnemy != null)
 						{
-							if (p.closestEnemy.formationHandler != null)
+							if (perception.closestEnemy.formationHandler != null)
 							{
-								if (Vector2.Angle(fh.transform.position - p.closestEnemy.transform.position, p.closestEnemy.formationHandler.moveDirection) < 30f)
+								if (Vector2.Angle(fh.transform.position - perception.closestEnemy.transform.position, perception.closestEnemy.formationHandler.moveDirection) < 30f)
 								{
 									flee = true;
 								}
