@@ -452,13 +452,13 @@ public class Fleet : MonoBehaviour {
     /// </summary>
     protected void TrackMapState()
     {
-        bool lastVal = isOnBorder;
+        bool wasOnBorder = isOnBorder;
         isOnBorder = fh.isOnBorder();
-        if (!isOnBorder && lastVal)
+        if (!isOnBorder && wasOnBorder)
         {
             isOutOfMap = fh.isOutOfMap();
         }
-        else if (!lastVal && isOnBorder)
+        else if (!wasOnBorder && isOnBorder)
         {
             isOutOfMap = false;
             outOfMapCounter = Values.instance.OutOfMapTimer;

@@ -74,10 +74,10 @@ public class PlayerFleet : Fleet
     {
         if (GameManager.instance.isPlayerDead) return;
 
-        bool lastVal = isOnBorder;
-        bool lastValOut = isOutOfMap;
+        bool wasOnBorder = isOnBorder;
+        bool wasOutOfMap = isOutOfMap;
         TrackMapState();
-        RaiseMapEvents(lastVal, lastValOut);
+        RaiseMapEvents(wasOnBorder, wasOutOfMap);
 
         if (GameManager.instance.AutoShoot)
         {
@@ -95,10 +95,10 @@ public class PlayerFleet : Fleet
     /// <summary>
     /// Tells the UI when the border or out-of-map state has changed.
     /// </summary>
-    void RaiseMapEvents(bool lastVal, bool lastValOut)
+    void RaiseMapEvents(bool wasOnBorder, bool wasOutOfMap)
     {
-        if (lastVal != isOnBorder && OnPlayerOnBorder != null) OnPlayerOnBorder(isOnBorder);
-        if (lastValOut != isOutOfMap && OnPlayerOutOfMap != null) OnPlayerOutOfMap(isOutOfMap);
+        if (wasOnBorder != isOnBorder && OnPlayerOnBorder != null) OnPlayerOnBorder(isOnBorder);
+        if (wasOutOfMap != isOutOfMap && OnPlayerOutOfMap != null) OnPlayerOutOfMap(isOutOfMap);
     }
 
     protected override void Update()
@@ -138,11 +138,11 @@ public class PlayerFleet : Fleet
         base.DieEvents();
 
         // A dead fleet is neither on the border nor out of the map.
-        bool lastVal = isOnBorder;
-        bool lastValOut = isOutOfMap;
+        bool wasOnBorder = isOnBorder;
+        bool wasOutOfMap = isOutOfMap;
         isOnBorder = false;
         isOutOfMap = false;
-        RaiseMapEvents(lastVal, lastValOut);
+        RaiseMapEvents(wasOnBorder, wasOutOfMap);
 
         UIScreenController.instance.ChangeScreen(UIScreenType.MainMenu);
         if (RatePopup.instance.CanShowRate(sessionTime))
