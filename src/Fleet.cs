@@ -54,7 +54,7 @@ public class Fleet : MonoBehaviour {
     protected bool isOutOfMap;
     protected float outOfMapCounter;
     private bool isAlpha;
-    private Color c;
+    private Color blinkColor;
 
     void Awake () {
 		// Relies on fh having been assigned already by FormationHandler.Awake, which runs first
@@ -566,20 +566,20 @@ public class Fleet : MonoBehaviour {
         {
             if (this.ghostModeAlphaTimer < Time.time)
             {
-                this.c = this.playerColor;
+                this.blinkColor = this.playerColor;
                 if (this.isAlpha)
                 {
-                    this.c.a = 1;
+                    this.blinkColor.a = 1;
                 }
                 else
                 {
-                    this.c.a = 0.5f;
+                    this.blinkColor.a = 0.5f;
                 }
 
                 // Only the first InitialShipCountInAFleet ships blink.
                 for (var i = 0; i < Values.instance.InitialShipCountInAFleet && i < this.fh.shipsList.Count; i++)
                 {
-                    this.fh.shipsList[i].spriteRenderer.color = this.c;
+                    this.fh.shipsList[i].spriteRenderer.color = this.blinkColor;
                 }
                 this.isAlpha = !isAlpha;
                 this.ghostModeAlphaTimer = Time.time + 0.35f;
@@ -599,7 +599,7 @@ public class Fleet : MonoBehaviour {
         }
         else
         {
-            this.c = this.playerColor;
+            this.blinkColor = this.playerColor;
             for (var i = 0; i < this.fh.shipsList.Count; i++)
             {
                 this.fh.shipsList[i].spriteRenderer.color = this.playerColor;
