@@ -282,11 +282,10 @@ public class GameManager : MonoBehaviour
         PlayerPrefs.SetInt(prefsTotalShipsDestroyed, totalShipsDestroyed + shipsDestroyedInThisSession);
         PlayerPrefs.SetFloat(prefsTotalPlayTime, totalPlayTime + sessionTime);
 
-        // Counts are cast to float because design events carry a float value.
-        GameAnalytics.NewDesignEvent(gameAnalyticsSessionScore, (float)score);
-        GameAnalytics.NewDesignEvent(gameAnalyticsSessionKills, (float)kills);
-        GameAnalytics.NewDesignEvent(gameAnalyticsSessionShipKills, (float)shipsDestroyedInThisSession);
-        GameAnalytics.NewDesignEvent(gameAnalyticsSessionMaxFleetSize, (float)maxShipCount);
+        GameAnalytics.NewDesignEvent(gameAnalyticsSessionScore, score);
+        GameAnalytics.NewDesignEvent(gameAnalyticsSessionKills, kills);
+        GameAnalytics.NewDesignEvent(gameAnalyticsSessionShipKills, shipsDestroyedInThisSession);
+        GameAnalytics.NewDesignEvent(gameAnalyticsSessionMaxFleetSize, maxShipCount);
         GameAnalytics.NewDesignEvent(gameAnalyticsSessionPlayTime, sessionTime);
 
         //Checks for "Higher is Better" type scoring and updates best stats
